@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class JumpMoveActivator : MonoBehaviour
+{
+    public float jumpId;
+    public JumpBehaviour jump;
+}
