@@ -2114,7 +2114,7 @@ public class InteractionsManager : Singleton<InteractionsManager>
         {
             // Each power-up bit is checked against the level pickup's type, so that pickup is
             // marked as taken without any effect when the player already has it.
-            if ((powerUpLevel & PowerUpLevels.BalletSuit) != 0 && levelPup.pup_type == PUP_TYPE.Ballet_Suit)
+            if ((powerUpLevel & PowerUpLevels.BalletSuit) != 0 && levelPup.pup_type == PUP_TYPE.BalletSuit)
             {
                 levelPup.PickedUp(false);
             }

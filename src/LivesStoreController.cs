@@ -61,6 +61,10 @@ public class LivesStoreController : MonoBehaviour
         maxLivesText.text = string.Format("{0} {1}", LocalizationJsonParser.RetrieveLocalizedHUDText(HUDTextMap.MENU_MAX.ToString().ToLower()), NecroSettings.SETTINGS.GetMaxLivesWonFreely(collectibleCount));
         videoRewardText.text = string.Format("x {0}", NecroSettings.SETTINGS.GetTotalLivesWonFreely(collectibleCount));
         Singleton<AddsManager>.instance.OnVideoSucess += RewardVideo;
+        IAPPurchaser.OnStoreInitialized += OnStoreInitialized;
+        IAPPurchaser.OnStoreError += StoreError;
+        IAPPurchaser.OnRestoreFinished += RestoreFinished;
+        IAPPurchaser.OnPurchaseFinished += RemovePurchaseLoad;
     }
 
     private void OnStoreInitialized(bool result) 
@@ -165,6 +169,10 @@ public class LivesStoreController : MonoBehaviour
 
             Singleton<AddsManager>.instance.OnVideoSucess -= RewardVideo;
         }
+        IAPPurchaser.OnStoreInitialized -= OnStoreInitialized;
+        IAPPurchaser.OnStoreError -= StoreError;
+        IAPPurchaser.OnRestoreFinished -= RestoreFinished;
+        IAPPurchaser.OnPurchaseFinished -= RemovePurchaseLoad;
     }
 
     private void RewardVideo()

@@ -309,7 +309,7 @@ public class MainMenuUiManager : MonoBehaviour, IPurchaseStore
         if(!Singleton<ApplicationManager>.instance.calculatedAwayTime){
             Singleton<ApplicationManager>.instance.calculatedAwayTime = true;
             Singleton<ApplicationManager>.instance.RechargeLifeDuringAwayTime();
-            Singleton<PlatformManager>.instance.PlatformSaveLoad.Save(Singleton<ApplicationManager>.instance._saveData);
+            Singleton<PlatformManager>.instance.PlatformSaveLoad.Save(Singleton<ApplicationManager>.instance.SaveData, null);
         }
 
         if(Singleton<PlatformManager>.instance.Authenticated){

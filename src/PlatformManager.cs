@@ -17,7 +17,7 @@ public class PlatformManager : Singleton<PlatformManager>
     public IPlatformDialogHandler PlatformDialog;
 
     public IPlatformSaveLoadHandler PlatformSaveLoad;
-    public IPlatformServiceHandler PlatformService;
+    public IPlatformServiceHandler PlatformService = new KongregatePlatformService();
 
     public event Action OnRunUpdate;
 

@@ -703,7 +703,7 @@ public class UIManager : MonoBehaviour
     /// </summary>
     private void OnOptionsScreenClosed()
     {
-        _pauseMenuHandler.SelectMenuItem(1);
+        _pauseMenuHandler.SelectMenuItem(1, false);
     }
 
     /// <summary>
@@ -884,7 +884,7 @@ public class UIManager : MonoBehaviour
     internal void ShowDvdsCollected()
     {
         string text = LocalizationJsonParser.RetrieveLocalizedHUDText(HUDTextMap.MENU_DVDS.ToString().ToLower());
-        HUDTextLanguageSetup textLanguageSetup = dvdsCollected.GetComponentInChildren<HUDTextLanguageSetup>();
+        HUDTextLanguageSetup textLanguageSetup = dvdsCollected.GetComponentInChildren<HUDTextLanguageSetup>(true);
         textLanguageSetup.Setup(Singleton<LocalizationManager>.instance.Language);
         var textComponent = textLanguageSetup.transform.GetChild(0).GetComponent<Text>();
         foreach (Transform child in textLanguageSetup.transform)

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public struct CameraStateData
+{
+    public SerializableV2 position;
+    public float orthoSize;
+}

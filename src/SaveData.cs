@@ -1,0 +1,24 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// Everything the save file holds. A null currLevel means there is no game to continue.
+/// </summary>
+[Serializable]
+public class SaveData
+{
+    public string currLevel;
+    public ushort currentLives;
+    public int collectibleCount;
+    public int lastCheckpoint;
+    public int powerUpLevel;
+    public int notesShown;
+    public int deathCount;
+    public float playTime;
+    public bool logoShown;
+    public bool infiniteLives;
+    public bool temporaryInfiniteLives;
+    public bool hideAdds;
+    public string currentMusicTheme;
+    public Dictionary<string, PerLevelSaveData> perLevelSaveDataDictionary;
+}

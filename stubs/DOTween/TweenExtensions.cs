@@ -1,0 +1,28 @@
+// Stand-in for DOTween's tween control extensions (DG.Tweening.TweenExtensions), written for this project.
+namespace DG.Tweening
+{
+    public static class TweenExtensions
+    {
+        public static T Pause<T>(this T t) where T : Tween
+        {
+            t.playing = false;
+            return t;
+        }
+
+        public static T Play<T>(this T t) where T : Tween
+        {
+            t.playing = true;
+            return t;
+        }
+
+        public static void Kill(this Tween t, bool complete = false)
+        {
+            DG.Tweening.Core.TweenManager.Kill(t, complete);
+        }
+
+        public static bool IsActive(this Tween t)
+        {
+            return t != null && t.active;
+        }
+    }
+}

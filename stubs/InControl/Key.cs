@@ -1,0 +1,18 @@
+// Stand-in for InControl's keyboard key enum (InControl.Key), written for this project.
+namespace InControl
+{
+    /// <summary>
+    /// Each key reads the engine KeyCode of the same name.
+    /// </summary>
+    public enum Key
+    {
+        UpArrow,
+        DownArrow,
+        LeftArrow,
+        RightArrow,
+        Return,
+        Escape,
+        Space,
+        A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z
+    }
+}

@@ -1,0 +1,80 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Runs the game as the example starts it: a fresh engine, the example's scenes, a data folder of
+/// the test's own.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    protected readonly string DataDir;
+    protected readonly List<string> Log = new List<string>();
+
+    protected GameTest()
+    {
+        DataDir = Path.Combine(Path.GetTempPath(), "gametest-" + Guid.NewGuid().ToString("N"));
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
+        Host.Logged += Log.Add;
+        Host.Reset();
+        Scenes.RegisterAll();
+    }
+
+    public void Dispose()
+    {
+        Host.Reset();
+        Host.Logged -= Log.Add;
+        Directory.Delete(DataDir, true);
+    }
+
+    /// <summary>Splash, then the main menu, settled.</summary>
+    protected void StartToMenu()
+    {
+        Host.Start("Splash");
+        Host.Wait(8);
+    }
+
+    /// <summary>Quits the engine's run and starts again on the same data folder.</summary>
+    protected void Restart()
+    {
+        Host.Reset();
+        Scenes.RegisterAll();
+        StartToMenu();
+    }
+
+    /// <summary>New game from a fresh menu, through the intro slides, into play.</summary>
+    protected void NewGameToPlay()
+    {
+        StartToMenu();
+        Tap("NewGame");
+        Host.Wait(4);
+        Host.Wait(7);
+        Host.Wait(7);
+        Host.Wait(7);
+    }
+
+    protected static void Tap(string name)
+    {
+        Assert.True(Host.Tap(name), "no active button " + name);
+    }
+
+    protected static string Screen()
+    {
+        return Host.Describe();
+    }
+
+    protected static T Find<T>() where T : UnityEngine.Object
+    {
+        return UnityEngine.Object.FindObjectOfType<T>();
+    }
+
+    protected void NoErrors()
+    {
+        Assert.Empty(Log.Where(l => l.StartsWith("[Error]")));
+    }
+}
