@@ -27,8 +27,9 @@ internal static class LevelScenes
         entities.Checkpoint(layout, 10, true, 29f);
         SineBehaviour sineTile = entities.SineTile(layout, 1, 32f);
         entities.AutoFireball(layout, 105, 35f);
-        // Past the last checkpoint, so a death at the hazard undoes what these open.
-        entities.SequentialDoor(layout, 2, new[] { 38f, 40f }, 42f);
+        // Past the last checkpoint, so a death at the hazard undoes what these open. Walking right
+        // meets the second switch of the sequence first, which starts the sequence over.
+        entities.SequentialDoor(layout, 2, new[] { 40f, 38f }, 42f);
         entities.TimedDoor(layout, 3, 45f, 47f);
         entities.Zombie(layout, 1, 50f);
         entities.Hazard(layout, 55f);
@@ -194,7 +195,7 @@ internal sealed class Entities
     }
 
     /// <summary>
-    /// A door opened by its switches pressed in order, from left to right.
+    /// A door opened by its switches pressed in order; switchXs[0] is the first.
     /// </summary>
     internal void SequentialDoor(Transform layout, int doorId, float[] switchXs, float doorX)
     {

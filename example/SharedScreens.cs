@@ -110,8 +110,6 @@ internal static class SharedScreens
         var image = go.AddComponent<Image>();
         var toggle = go.AddComponent<Toggle>();
         toggle.image = image;
-        // A touch flips the toggle, as the engine's Toggle does on a click; the host's tap reaches Buttons.
-        go.AddComponent<Button>().onClick.AddListener(() => toggle.isOn = !toggle.isOn);
         return toggle;
     }
 

@@ -19,6 +19,7 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         DataDir = Path.Combine(Path.GetTempPath(), "gametest-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(DataDir);
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
         Host.Logged += Log.Add;
         Host.Reset();

@@ -21,7 +21,6 @@ public class LivesAndStoreTests : GameTest
     /// <summary>A save file as the game writes it, left by an earlier run.</summary>
     private void SaveWith(ushort lives, int dvds = 0)
     {
-        Directory.CreateDirectory(DataDir);
         var data = new SaveData { currLevel = "Level2", currentLives = lives, collectibleCount = dvds };
         File.WriteAllText(SavePath, JsonSerializer.Serialize(data, Json));
     }
@@ -72,7 +71,6 @@ public class LivesAndStoreTests : GameTest
     [Fact]
     public void MenuInfiniteLivesShowDashesWithoutClockOrStore()
     {
-        Directory.CreateDirectory(DataDir);
         File.WriteAllText(SavePath, JsonSerializer.Serialize(new SaveData { currLevel = "Level2", currentLives = 2, infiniteLives = true }, Json));
         StartToMenu();
         string screen = Screen();
@@ -200,7 +198,8 @@ public class LivesAndStoreTests : GameTest
         Tap("HudStore");
         Tap("PopupBuyInfiniteLives");
         Host.Wait(0.5f);
-        Assert.Equal("--", Go("HudLives").GetComponent<UnityEngine.UI.Text>().text);
+        Transform hudLives = Go("GameCanvas").transform.Find("Hud/LivesCounter/HudLives");
+        Assert.Equal("--", hudLives.GetComponent<UnityEngine.UI.Text>().text);
         Assert.True(Saved().infiniteLives);
         Tap("StorePopupClose");
         Assert.DoesNotContain("HudLives", Screen());

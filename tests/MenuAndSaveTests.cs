@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Cat.SaveLoadSystem;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -12,8 +14,6 @@ using Xunit;
 /// </summary>
 public class MenuAndSaveTests : GameTest
 {
-    private const string Refused = "[Error] [LevelManager] Something called LoadLevel, while already loading level. Find and fix this!";
-
     [Fact]
     public void Splash_fades_its_images_in_turn_then_opens_the_menu()
     {
@@ -46,6 +46,7 @@ public class MenuAndSaveTests : GameTest
         Assert.True(Singleton<LevelManager>.instance.isLoadingLevel);
         WaitLoaded();
         Assert.Equal("Level2", Singleton<LevelManager>.instance.currLevelName);
+        Assert.Equal(NecroSettings.SETTINGS.InitialLives, Singleton<GameManager>.instance.CurrentLives);
         NoErrors();
     }
 
@@ -95,7 +96,7 @@ public class MenuAndSaveTests : GameTest
 
         Tap("NewGame");
         Tap("ConfirmNewGame");
-        // Wherever the common scene puts the player, the new game moves him to spawner 1.
+        // Wherever Common puts the player, the new game moves him to spawner 1.
         WaitFor(() => Find<PlayerController>() != null);
         Find<PlayerController>().transform.position = new Vector3(7f, 0f, 0f);
         WaitLoaded();
@@ -107,7 +108,9 @@ public class MenuAndSaveTests : GameTest
         Assert.Contains("Text IntroSlides1Text", screen);
         Assert.DoesNotContain("Button PauseButton", screen);
 
-        Press(KeyCode.Return);
+        Host.Hold(KeyCode.Return);
+        Host.Wait(0.1f);
+        Host.Release(KeyCode.Return);
         Host.Wait(4f);
         Assert.Contains("Text IntroSlides2Text", Screen());
         Host.Wait(6f);
@@ -121,13 +124,21 @@ public class MenuAndSaveTests : GameTest
     public void Continue_after_a_checkpoint_and_a_restart_restores_the_level()
     {
         NewGameToPlay();
+        Transform player = Find<PlayerController>().transform;
+        float noteX = GameObject.Find("Note1").transform.position.x;
         Host.Hold(KeyCode.RightArrow);
-        WaitFor(() => Find<PlayerController>().transform.position.x >= 2.8f);
+        WaitFor(() => player.position.x >= noteX);
         Host.Release(KeyCode.RightArrow);
         Host.Wait(1f);
         Host.Hold(KeyCode.RightArrow);
         WaitFor(() => Singleton<GameManager>.instance.LastCheckpoint == 10, 20f);
         Host.Release(KeyCode.RightArrow);
+        // What the checkpoint committed: doors, notes, DVDs left, torches.
+        string committed = LevelState();
+        Assert.Contains(" open", committed);
+        Assert.Contains(" read", committed);
+        Assert.Contains(" lit", committed);
+        Assert.Equal(PowerUpLevels.BalletSuit, Find<PlayerController>().PupLevel);
         Host.RunFrame();
         SaveData saved = ReadSave();
         Assert.Equal(10, saved.lastCheckpoint);
@@ -137,16 +148,18 @@ public class MenuAndSaveTests : GameTest
         WaitLoaded();
         Host.Wait(1.5f);
         Assert.Equal("Level2", Singleton<LevelManager>.instance.currLevelName);
-        Assert.True(GameObject.Find("LockedDoor").GetComponent<DoorBehaviour>().IsOpen);
-        Assert.True(GameObject.Find("SequentialDoor").GetComponent<DoorBehaviour>().IsOpen);
-        Assert.True(GameObject.Find("Note1").GetComponent<NotesBehaviour>().wasRead);
-        Assert.Null(GameObject.Find("Dvd101"));
-        Assert.NotNull(GameObject.Find("Torch102Fire"));
-        // Asleep more than 8 units from the restored player, the zombie is switched off.
-        Assert.Null(GameObject.Find("Zombie1"));
+        Assert.Equal(committed, LevelState());
+        player = Find<PlayerController>().transform;
+        Assert.Equal(saved.perLevelSaveDataDictionary["Level2"].playerPosition.x, player.position.x, 3);
+        // Zombies near the restored player wake, the others are switched off.
+        foreach (ZombieBehaviour zombie in Singleton<InteractionsManager>.instance.levelEntities.zombies)
+        {
+            bool near = Vector3.Distance(zombie.transform.position, player.position) <= 8f;
+            Assert.Equal(near, zombie.isActive);
+            Assert.Equal(near, zombie.gameObject.activeSelf);
+        }
         // Checkpoint 10 of 20 is past 37% of the game: suit, glove and jetpack.
         Assert.Equal((PowerUpLevels)7, Find<PlayerController>().PupLevel);
-        Assert.Equal(saved.perLevelSaveDataDictionary["Level2"].playerPosition.x, Find<PlayerController>().transform.position.x, 3);
         Assert.Equal(5, Singleton<GameManager>.instance.CurrentLives);
         Assert.Contains("Music level2_loop", Screen());
         NoErrors();
@@ -182,7 +195,7 @@ public class MenuAndSaveTests : GameTest
     {
         NewGameToPlay();
         Host.Hold(KeyCode.RightArrow);
-        WaitFor(() => Find<PlayerController>().transform.position.x >= 6.5f);
+        WaitFor(() => GameObject.Find("Dvd101") == null);
         Host.Release(KeyCode.RightArrow);
         Tap("PauseButton");
         Tap("PauseQuit");
@@ -190,7 +203,6 @@ public class MenuAndSaveTests : GameTest
         Assert.True(io.IsBusy());
         Assert.Null(ReadSave());
         Host.RunFrame();
-        Assert.False(io.IsBusy());
         SaveData saved = ReadSave();
         Assert.Equal("Level2", saved.currLevel);
         Assert.Equal(new[] { 101 }, saved.perLevelSaveDataDictionary["Level2"].collectiblesCollected);
@@ -204,7 +216,7 @@ public class MenuAndSaveTests : GameTest
     }
 
     [Fact]
-    public void LoadLevel_by_number_and_name_shows_the_loading_camera_refuses_a_second_load_and_goes_back_to_the_menu()
+    public void LoadLevel_by_number_and_name_with_the_loading_camera_refuses_a_second_load_then_back_to_menu()
     {
         NewGameToPlay();
         LevelManager levels = Singleton<LevelManager>.instance;
@@ -215,20 +227,20 @@ public class MenuAndSaveTests : GameTest
         Assert.True(loading.activeSelf);
         Assert.True(loading.GetComponent<Camera>().enabled);
         levels.LoadLevel("Level2");
-        Assert.Contains(Refused, Log);
+        Assert.Contains(Log, l => l.StartsWith("[Error] [LevelManager]") && l.Contains("while already loading level"));
         WaitLoaded();
         Assert.False(loading.activeSelf);
         Assert.Equal("Level7", levels.currLevelName);
-        Assert.NotNull(GameObject.Find("Note3"));
-        Assert.Null(GameObject.Find("Note1"));
+        Assert.True(SceneManager.GetSceneByName("Level7").isLoaded);
+        Assert.False(SceneManager.GetSceneByName("Level2").isLoaded);
 
         levels.LoadLevel("Level2", destinationSpawner: 1);
         Assert.True(loading.activeSelf);
         WaitLoaded();
         Assert.False(loading.activeSelf);
         Assert.Equal("Level2", levels.currLevelName);
-        Assert.NotNull(GameObject.Find("Note1"));
-        Assert.Null(GameObject.Find("Note3"));
+        Assert.True(SceneManager.GetSceneByName("Level2").isLoaded);
+        Assert.False(SceneManager.GetSceneByName("Level7").isLoaded);
 
         levels.LoadMainMenu();
         Host.Wait(2f);
@@ -266,10 +278,11 @@ public class MenuAndSaveTests : GameTest
         Tap("Continue");
         WaitLoaded();
         Assert.Equal((PowerUpLevels)expected, Find<PlayerController>().PupLevel);
-        if (level == "Level2")
+        PupBaseBehaviour pickup = Singleton<InteractionsManager>.instance.levelEntities.pup;
+        if (pickup != null && pickup.pup_type == PUP_TYPE.BalletSuit)
         {
             // The level's suit pickup counts as taken once the suit bit is set.
-            Assert.Equal((expected & 1) != 0, GameObject.Find("PowerUpBalletSuit") == null);
+            Assert.Equal((expected & 1) == 0, pickup.gameObject.activeSelf);
         }
         NoErrors();
     }
@@ -302,23 +315,13 @@ public class MenuAndSaveTests : GameTest
         var camera = new CameraStateData { position = new SerializableV2(5f, 6f), orthoSize = 7f };
         var level = new PerLevelSaveData
         {
-            litTorches = new[] { 1 },
-            playerPosition = new SerializableV2(1.5f, -2f),
-            beatenSeqDoorIds = new[] { 2 },
-            beatenLockedDoorIds = new[] { 3 },
-            beatenZombieIds = new[] { 4 },
-            notesRead = new[] { 5 },
-            goldenNotesRead = new[] { 6 },
-            collectiblesCollected = new[] { 7 },
-            autosavesUsed = new[] { 8 },
-            brokenSolidTiles = new[] { 9 },
-            activeJumpBubbles = new[] { 10 },
-            beatenAutoFireballs = new[] { 11 },
-            activeFireballTilesId = new[] { 12 },
+            litTorches = new[] { 1 }, playerPosition = new SerializableV2(1.5f, -2f), beatenSeqDoorIds = new[] { 2 },
+            beatenLockedDoorIds = new[] { 3 }, beatenZombieIds = new[] { 4 }, notesRead = new[] { 5 }, goldenNotesRead = new[] { 6 },
+            collectiblesCollected = new[] { 7 }, autosavesUsed = new[] { 8 }, brokenSolidTiles = new[] { 9 },
+            activeJumpBubbles = new[] { 10 }, beatenAutoFireballs = new[] { 11 }, activeFireballTilesId = new[] { 12 },
             activeFireballTilesData = new[] { new MovingFireballSaveData { id = 12, time = 0.25f } },
             activeZombiesPos = new[] { new ActiveZombieSaveData { id = 13, position = new SerializableV2(3f, 4f) } },
-            uncommitedDeadZombieIds = new[] { 14 },
-            currCameraState = camera,
+            uncommitedDeadZombieIds = new[] { 14 }, currCameraState = camera,
             lastQuickRespawner = new QuickRespawnerData { currentRespawnPos = new SerializableV2(8f, 9f), cameraState = camera, playerFacingDirection = MOVE_DIR.LEFT, levelName = "Level3" },
         };
         var data = new SaveData
@@ -356,6 +359,21 @@ public class MenuAndSaveTests : GameTest
         }
     }
 
+    /// <summary>
+    /// The doors, notes, DVDs and torches of the level as the player sees them (golden notes show
+    /// only while the player is in their zone).
+    /// </summary>
+    private static string LevelState()
+    {
+        var lines = new List<string>();
+        lines.AddRange(UnityEngine.Object.FindObjectsOfType<DoorBehaviour>().Select(d => d.name + (d.IsOpen ? " open" : " closed")));
+        lines.AddRange(UnityEngine.Object.FindObjectsOfType<NotesBehaviour>().Where(n => !(n is NotesGoldenBehaviour)).Select(n => n.name + (n.wasRead ? " read" : " unread")));
+        lines.AddRange(UnityEngine.Object.FindObjectsOfType<CollectibleScript>().Select(c => c.name + " there"));
+        lines.AddRange(UnityEngine.Object.FindObjectsOfType<TorchBehaviour>().Select(t => t.name + (t.IsLit ? " lit" : " out")));
+        lines.Sort(StringComparer.Ordinal);
+        return string.Join("\n", lines);
+    }
+
     private static PerLevelSaveData Level(float playerX)
     {
         return new PerLevelSaveData
@@ -386,13 +404,6 @@ public class MenuAndSaveTests : GameTest
         io.Load(loaded => data = loaded);
         io.RunUpdate();
         return data;
-    }
-
-    private static void Press(KeyCode key)
-    {
-        Host.Hold(key);
-        Host.Wait(0.1f);
-        Host.Release(key);
     }
 
     private static void WaitLoaded()

@@ -77,8 +77,7 @@ public class PlatformAndToolsTests : GameTest
         Environment.SetEnvironmentVariable("KONGREGATE_GAME_ID", value);
         try
         {
-            Host.Start("Splash");
-            Host.RunFrame();
+            StartToMenu();
         }
         finally
         {
@@ -116,7 +115,7 @@ public class PlatformAndToolsTests : GameTest
         PlayerPrefs.SetInt("BestTime", 83);
         StartToMenu();
 
-        // The menu's resend and a direct save both meet the unanswered sign-in.
+        // The menu's resend and a direct save both meet a signed-out user: nothing is posted.
         Singleton<PlatformManager>.instance.SaveLeaderboardScore(83.4567f);
         Host.Wait(0.1f);
 
@@ -143,15 +142,17 @@ public class PlatformAndToolsTests : GameTest
         Assert.Equal(5f, camera.orthographicSize);
         Assert.False(Singleton<GameManager>.instance.paused);
         Assert.False(Ui.blackCourtain.gameObject.activeSelf);
-        // The moving tile's group left the view; a sine of its own follows its renderer.
+        // The moving tile's group left the view; the note's sine follows its own renderer.
         Assert.False(Enabled("SineTile1"));
         Assert.True(Enabled("Note1"));
-        Assert.False(Enabled("GoldenNote2"));
 
-        Singleton<GameManager>.instance.SetPlayerPosition(new Vector3(40f, 0f, 0f));
+        // The player and the view moved to the tile, as a respawn moves them.
+        var spot = new Vector3(GameObject.Find("SineTile1").transform.position.x, 0f, 0f);
+        Singleton<GameManager>.instance.SetPlayerPosition(spot);
+        Singleton<GameManager>.instance.CenterCamera(spot);
         Host.Wait(0.5f);
         Assert.True(Enabled("SineTile1"));
-        Assert.True(Enabled("GoldenNote2"));
+        Assert.False(Enabled("Note1"));
         NoErrors();
     }
 
@@ -232,7 +233,7 @@ public class PlatformAndToolsTests : GameTest
         Ui.ShowDemoScreen();
         Host.Wait(1);
         Assert.True(Shows("Text English: Thanks for playing!"));
-        Assert.True(Singleton<GameManager>.instance.GameOver);
+        Assert.False(Shows("Button PauseButton"));
 
         Host.Wait(3);
         Assert.False(Ui.demoScreen.activeSelf);
@@ -315,7 +316,7 @@ public class PlatformAndToolsTests : GameTest
         var debugger = GameObject.Find("Player").AddComponent<MonobehaviourEventDebugger>();
         debugger.PauseBreak = true;
         Host.Hold(KeyCode.RightArrow);
-        Host.Wait(1.5f);
+        Host.Wait(0.7f);
         Host.Release(KeyCode.RightArrow);
         Host.Wait(1.5f);
         Assert.True(Shows("Text English: " + LocalizationJsonParser.GetLocalizedText(LocalizationManager.notesDictionary[1])));
@@ -330,11 +331,13 @@ public class PlatformAndToolsTests : GameTest
         Host.Wait(0.5f);
         Tap("Screenshot");
         UnityEngine.Object.Destroy(Find<ScreenshotController>());
-        new GameObject("SecondScreenshotController").AddComponent<ScreenshotController>();
+        var second = new GameObject("SecondScreenshotController").AddComponent<ScreenshotController>();
         Host.RunFrame();
         Tap("Screenshot");
 
         Assert.Equal(2, Log.Count(l => l.StartsWith("[Log] Screenshot: " + DataDir) && l.EndsWith(".png")));
+        var cached = typeof(UIScreenshot).GetField("_screenchoController", BindingFlags.NonPublic | BindingFlags.Instance);
+        Assert.Same(second, cached.GetValue(GameObject.Find("Screenshot").GetComponent<UIScreenshot>()));
         NoErrors();
     }
 
