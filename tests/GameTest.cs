@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -76,6 +75,6 @@ public abstract class GameTest : IDisposable
 
     protected void NoErrors()
     {
-        Assert.Empty(Log.Where(l => l.StartsWith("[Error]")));
+        Assert.DoesNotContain(Log, l => l.StartsWith("[Error]"));
     }
 }

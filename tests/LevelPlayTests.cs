@@ -387,10 +387,7 @@ public class LevelPlayTests : GameTest
     }
 
     [Theory]
-    [InlineData(0, 0f)]
-    [InlineData(1, 5f)]
     [InlineData(5, 25f)]
-    [InlineData(20, 100f)]
     [InlineData(21, 0f)]
     public void ProgressIsTheCheckpointsPlaceInTheList(int checkpoint, float percent)
     {

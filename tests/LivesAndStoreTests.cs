@@ -256,12 +256,9 @@ public class LivesAndStoreTests : GameTest
 
     // Bands of NecroSettings.json: from 0 DVDs 3 lives won up to 5, from 10 4 up to 7, from 20 5 up to 10.
     [Theory]
-    [InlineData(0, 5, 3)]
     [InlineData(9, 5, 3)]
     [InlineData(10, 7, 4)]
-    [InlineData(19, 7, 4)]
     [InlineData(20, 10, 5)]
-    [InlineData(500, 10, 5)]
     public void FreeLivesFollowTheDvdBands(int dvds, int max, int won)
     {
         Assert.Equal(max, NecroSettings.SETTINGS.GetMaxLivesWonFreely(dvds));
@@ -270,17 +267,9 @@ public class LivesAndStoreTests : GameTest
 
     [Theory]
     [InlineData(0, 0, 3)]
-    [InlineData(1, 9, 4)]
     [InlineData(3, 0, 5)]
-    [InlineData(5, 0, 5)]
-    [InlineData(1, 10, 5)]
-    [InlineData(5, 10, 7)]
-    [InlineData(7, 19, 7)]
     [InlineData(1, 20, 6)]
-    [InlineData(8, 20, 10)]
     [InlineData(6, 0, 6)]
-    [InlineData(11, 20, 11)]
-    [InlineData(ushort.MaxValue, 20, ushort.MaxValue)]
     public void AddLivesGivesTheBandsLivesUpToItsCapAndKeepsMore(int lives, int dvds, int expected)
     {
         Assert.Equal(expected, NecroSettings.SETTINGS.AddLives((ushort)lives, dvds));

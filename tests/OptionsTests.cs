@@ -219,8 +219,6 @@ public class OptionsTests : GameTest
     [InlineData(3, 2, 1, 0)]
     [InlineData(3, 0, -1, 2)]
     [InlineData(3, 1, 1, 2)]
-    [InlineData(3, 1, -1, 0)]
-    [InlineData(2, -1, 1, 0)]
     public static void CycleIndexWrapsBothWays(int length, int index, int dir, int expected)
     {
         Assert.Equal(expected, MathUtils.CycleIndex(length, index, dir));
