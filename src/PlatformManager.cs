@@ -13,7 +13,7 @@ public class PlatformManager : Singleton<PlatformManager>
 {
     private static readonly CatLog<PlatformManager> Log = new CatLog<PlatformManager>();
 
-    public IPlatformHandler Plataform;
+    public IPlatformHandler Plataform = new MobilePlatformHandler();
     public IPlatformDialogHandler PlatformDialog;
 
     public IPlatformSaveLoadHandler PlatformSaveLoad;

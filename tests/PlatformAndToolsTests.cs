@@ -16,18 +16,6 @@ using Xunit;
 /// </summary>
 public class PlatformAndToolsTests : GameTest
 {
-    private sealed class RecordingPlatform : IPlatformHandler
-    {
-        public readonly List<string> Calls;
-        public RecordingPlatform(List<string> calls) { Calls = calls; }
-        public void Init() { }
-        public bool IsReady() { return true; }
-        public void RunUpdate() { Calls.Add("RunUpdate"); }
-        public Localization GetSystemLanguage() { return default(Localization); }
-        public void Vibrate() { }
-        public void StopVibrate() { }
-    }
-
     private static UIManager Ui
     {
         get { return Singleton<GameManager>.instance.UIManager; }
@@ -52,16 +40,18 @@ public class PlatformAndToolsTests : GameTest
         PlatformManager platform = Singleton<PlatformManager>.instance;
         Assert.IsType<Cat.SaveLoadSystem.SaveLoad>(platform.PlatformSaveLoad);
         Assert.IsType<KongregatePlatformService>(platform.PlatformService);
+        Assert.True(platform.Plataform.IsReady());
 
-        var calls = new List<string>();
-        platform.Plataform = new RecordingPlatform(calls);
-        Action listener = () => calls.Add("OnRunUpdate");
+        // A save queued between frames is worked off by the handlers before the listeners run.
+        var busyWhenListening = new List<bool>();
+        Action listener = () => busyWhenListening.Add(platform.PlatformSaveLoad.IsBusy());
         platform.OnRunUpdate += listener;
+        platform.PlatformSaveLoad.Save(new SaveData(), null);
         Host.Wait(0.5f);
         platform.OnRunUpdate -= listener;
 
-        Assert.Equal(60, calls.Count);
-        Assert.All(Enumerable.Range(0, 30), i => Assert.Equal(new[] { "RunUpdate", "OnRunUpdate" }, calls.Skip(2 * i).Take(2)));
+        Assert.Equal(30, busyWhenListening.Count);
+        Assert.DoesNotContain(true, busyWhenListening);
         NoErrors();
     }
 
