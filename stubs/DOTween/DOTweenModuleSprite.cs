@@ -10,12 +10,5 @@ namespace DG.Tweening
             Color from = default(Color);
             return new Tweener(target, duration, () => from = target.color, p => target.color = TweenMath.Lerp(from, endValue, p));
         }
-
-        public static Tweener DOFade(this SpriteRenderer target, float endValue, float duration)
-        {
-            float from = 0f;
-            return new Tweener(target, duration, () => from = target.color.a,
-                p => target.color = TweenMath.WithAlpha(target.color, TweenMath.Lerp(from, endValue, p)));
-        }
     }
 }

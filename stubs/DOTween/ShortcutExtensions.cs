@@ -6,17 +6,6 @@ namespace DG.Tweening
 {
     public static class ShortcutExtensions
     {
-        public static Tweener DOMoveX(this Transform target, float endValue, float duration, bool snapping = false)
-        {
-            float from = 0f;
-            return new Tweener(target, duration, () => from = target.position.x, p =>
-            {
-                Vector3 position = target.position;
-                position.x = TweenMath.Lerp(from, endValue, p, snapping);
-                target.position = position;
-            });
-        }
-
         public static Tweener DOMoveY(this Transform target, float endValue, float duration, bool snapping = false)
         {
             float from = 0f;

@@ -14,15 +14,5 @@ namespace DG.Tweening
             t.playing = true;
             return t;
         }
-
-        public static void Kill(this Tween t, bool complete = false)
-        {
-            DG.Tweening.Core.TweenManager.Kill(t, complete);
-        }
-
-        public static bool IsActive(this Tween t)
-        {
-            return t != null && t.active;
-        }
     }
 }

@@ -12,7 +12,6 @@ namespace InControl
         RightArrow,
         Return,
         Escape,
-        Space,
-        A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z
+        Space
     }
 }

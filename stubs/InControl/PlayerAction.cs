@@ -41,11 +41,6 @@ namespace InControl
             get { return HeldNow() && !HeldLastFrame(); }
         }
 
-        public bool WasReleased
-        {
-            get { return !HeldNow() && HeldLastFrame(); }
-        }
-
         public float Value
         {
             get { return IsPressed ? 1f : 0f; }

@@ -24,7 +24,6 @@ namespace UnityEngine
     {
         private float sourceVolume = 1f;
         [NonSerialized] private bool playing;
-        [NonSerialized] private bool paused;
         [NonSerialized] private double playedAt;
         [NonSerialized] private double oneShotUntil = -1;
 
@@ -46,7 +45,7 @@ namespace UnityEngine
                     return false;
                 }
                 double now = Time.unscaledTimeAsDouble;
-                bool main = playing && !paused && clip != null && (loop || now - playedAt < clip.length);
+                bool main = playing && clip != null && (loop || now - playedAt < clip.length);
                 return main || now < oneShotUntil;
             }
         }
@@ -54,22 +53,14 @@ namespace UnityEngine
         public void Play()
         {
             playing = true;
-            paused = false;
             playedAt = Time.unscaledTimeAsDouble;
         }
 
         public void Stop()
         {
             playing = false;
-            paused = false;
             oneShotUntil = -1;
         }
-
-        public void Pause()
-        {
-            paused = true;
-        }
-
 
         public void PlayOneShot(AudioClip clip)
         {

@@ -102,21 +102,6 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return predicate(); }
-        }
-    }
-
     /// <summary>Runs the coroutines and Invoke calls of MonoBehaviours, stepped by the frame loop.</summary>
     internal static class Coroutines
     {

@@ -19,16 +19,6 @@ namespace UnityEngine.Events
             calls.Add(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            calls.Remove(call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            calls.Clear();
-        }
-
         public void Invoke()
         {
             foreach (UnityAction call in calls.ToArray())
@@ -46,16 +36,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call)
         {
             calls.Add(call);
-        }
-
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            calls.Remove(call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            calls.Clear();
         }
 
         public void Invoke(T0 arg0)

@@ -101,12 +101,9 @@ namespace UnityEngine
             }
             foreach (RequireComponent require in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type needed in new[] { require.m_Type0, require.m_Type1, require.m_Type2 })
+                if (GetComponent(require.m_Type0) == null)
                 {
-                    if (needed != null && GetComponent(needed) == null)
-                    {
-                        AddComponent(needed);
-                    }
+                    AddComponent(require.m_Type0);
                 }
             }
             Component c = AddComponentInternal(componentType);

@@ -5,13 +5,9 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0,
-        Backspace = 8,
-        Tab = 9,
         Return = 13,
         Escape = 27,
         Space = 32,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
         UpArrow = 273,
         DownArrow = 274,
         RightArrow = 275,
@@ -39,16 +35,6 @@ namespace UnityEngine
         public static bool GetKeyUp(KeyCode key)
         {
             return up.Contains(key);
-        }
-
-        public static bool anyKey
-        {
-            get { return current.Count > 0; }
-        }
-
-        public static bool anyKeyDown
-        {
-            get { return down.Count > 0; }
         }
 
         internal static void Hold(KeyCode key)

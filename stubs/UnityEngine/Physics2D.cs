@@ -10,8 +10,8 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour
     {
-        public bool isTrigger { get; set; }
-        public Vector2 offset { get; set; }
+        public bool isTrigger { set { } }
+        public Vector2 offset { get; }
 
         public virtual Bounds bounds
         {

@@ -29,7 +29,7 @@ namespace UnityEngine
 
     public static class Cursor
     {
-        public static bool visible { get; set; } = true;
+        public static bool visible { set { } }
     }
 
     public static class QualitySettings
@@ -40,7 +40,7 @@ namespace UnityEngine
     /// <summary>Orthographic; the view is centred on the camera, orthographicSize high, aspect wide.</summary>
     public class Camera : Behaviour
     {
-        public bool orthographic { get; set; } = true;
+        public bool orthographic { set { } }
         public float orthographicSize { get; set; } = 5f;
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 
@@ -113,7 +113,6 @@ namespace UnityEngine
     public enum AnimatorCullingMode
     {
         AlwaysAnimate = 0,
-        CullUpdateTransforms = 1,
         CullCompletely = 2
     }
 
@@ -122,50 +121,35 @@ namespace UnityEngine
         public string name { get; internal set; }
     }
 
-    /// <summary>No clips run: it keeps the parameters set and the state last played.</summary>
+    /// <summary>No clips run: it keeps the names of the parameters set.</summary>
     public class Animator : Behaviour
     {
         [NonSerialized] private readonly List<string> names = new List<string>();
-        [NonSerialized] private readonly Dictionary<string, object> values = new Dictionary<string, object>();
 
-        public AnimatorCullingMode cullingMode { get; set; }
+        public AnimatorCullingMode cullingMode { get; }
 
         public AnimatorControllerParameter[] parameters
         {
             get { return names.Select(n => new AnimatorControllerParameter { name = n }).ToArray(); }
         }
 
-        internal string state { get; private set; }
-
-        private void Set(string name, object value)
+        private void Set(string name)
         {
-            if (!values.ContainsKey(name))
+            if (!names.Contains(name))
             {
                 names.Add(name);
             }
-            values[name] = value;
         }
 
-        private T Get<T>(string name)
-        {
-            return values.TryGetValue(name, out object v) && v is T t ? t : default(T);
-        }
-
-        public void SetFloat(string name, float value) { Set(name, value); }
-        public void SetBool(string name, bool value) { Set(name, value); }
-        public void SetInteger(string name, int value) { Set(name, value); }
-        public void SetTrigger(string name) { Set(name, true); }
-        public float GetFloat(string name) { return Get<float>(name); }
-        public bool GetBool(string name) { return Get<bool>(name); }
+        public void SetFloat(string name, float value) { Set(name); }
+        public void SetBool(string name, bool value) { Set(name); }
 
         public void Play(string stateName)
         {
-            state = stateName;
         }
 
         public void Play(string stateName, int layer, float normalizedTime)
         {
-            state = stateName;
         }
     }
 
@@ -179,7 +163,7 @@ namespace UnityEngine
 
     public static class Gizmos
     {
-        public static Color color { get; set; } = Color.white;
+        public static Color color { set { } }
 
         public static void DrawWireSphere(Vector3 center, float radius)
         {

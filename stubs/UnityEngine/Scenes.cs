@@ -23,7 +23,6 @@ namespace UnityEngine
         internal readonly string name;
         internal readonly int handle = ++nextHandle;
         internal bool loaded;
-        internal bool gone;
 
         internal SceneData(string name)
         {
@@ -62,22 +61,6 @@ namespace UnityEngine.SceneManagement
         internal int handle
         {
             get { return data?.handle ?? 0; }
-        }
-
-        public bool IsValid()
-        {
-            return data != null && !data.gone;
-        }
-
-
-        public static bool operator ==(Scene a, Scene b)
-        {
-            return a.data == b.data;
-        }
-
-        public static bool operator !=(Scene a, Scene b)
-        {
-            return a.data != b.data;
         }
 
         public override bool Equals(object other)
@@ -202,7 +185,6 @@ namespace UnityEngine.SceneManagement
                 foreach (SceneData s in scenes)
                 {
                     s.loaded = false;
-                    s.gone = true;
                 }
                 scenes.Clear();
                 active = null;
@@ -242,7 +224,6 @@ namespace UnityEngine.SceneManagement
                 }
             }
             scene.loaded = false;
-            scene.gone = true;
             scenes.Remove(scene);
             if (active == scene)
             {

@@ -17,7 +17,6 @@ namespace UnityEngine
         public Transform parent
         {
             get { return parentField; }
-            set { SetParent(value, true); }
         }
 
         internal Transform root
@@ -161,15 +160,14 @@ namespace UnityEngine
 
     public class RectTransform : Transform
     {
-        public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
+        public Vector2 anchorMin { set { } }
+        public Vector2 anchorMax { set { } }
         internal Vector2 anchoredPosition { get; set; }
         public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
-        internal Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
+        internal Vector2 pivot { get; } = new Vector2(0.5f, 0.5f);
 
         public Vector2 offsetMin
         {
-            get { return anchoredPosition - Vector2.Scale(sizeDelta, pivot); }
             set
             {
                 Vector2 offsetMax = this.offsetMax;
@@ -181,12 +179,6 @@ namespace UnityEngine
         public Vector2 offsetMax
         {
             get { return anchoredPosition + Vector2.Scale(sizeDelta, Vector2.one - pivot); }
-            set
-            {
-                Vector2 offsetMin = this.offsetMin;
-                sizeDelta = value - offsetMin;
-                anchoredPosition = offsetMin + Vector2.Scale(sizeDelta, pivot);
-            }
         }
     }
 }

@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     public class Canvas : Behaviour
     {
-        public float scaleFactor { get; set; } = 1f;
+        public float scaleFactor { get; } = 1f;
 
         public Rect pixelRect
         {
@@ -34,14 +34,11 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
-        private float fill = 1f;
-
         public Sprite sprite { get; set; }
 
         public float fillAmount
         {
-            get { return fill; }
-            set { fill = Mathf.Clamp01(value); }
+            set { }
         }
     }
 
@@ -72,7 +69,6 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick
         {
             get { return clicked; }
-            set { clicked = value; }
         }
     }
 
@@ -89,7 +85,6 @@ namespace UnityEngine.UI
         public ToggleEvent onValueChanged
         {
             get { return changed; }
-            set { changed = value; }
         }
 
         /// <summary>Raises onValueChanged only when the value changes.</summary>
@@ -122,12 +117,10 @@ namespace UnityEngine.UI
         public SliderEvent onValueChanged
         {
             get { return changed; }
-            set { changed = value; }
         }
 
         public float minValue
         {
-            get { return min; }
             set
             {
                 min = value;
@@ -137,7 +130,6 @@ namespace UnityEngine.UI
 
         public float maxValue
         {
-            get { return max; }
             set
             {
                 max = value;

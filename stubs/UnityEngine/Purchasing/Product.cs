@@ -6,12 +6,10 @@ namespace UnityEngine.Purchasing
     public class ProductDefinition
     {
         public string id { get; }
-        public ProductType type { get; }
 
-        internal ProductDefinition(string id, ProductType type)
+        internal ProductDefinition(string id)
         {
             this.id = id;
-            this.type = type;
         }
     }
 

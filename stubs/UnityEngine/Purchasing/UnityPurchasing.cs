@@ -31,7 +31,7 @@ namespace UnityEngine.Purchasing
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
             if (products.Find(p => p.id == id) == null)
-                products.Add(new ProductDefinition(id, type));
+                products.Add(new ProductDefinition(id));
             return this;
         }
     }
