@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using Cat.SaveLoadSystem;
 using UnityEngine;
 using Xunit;
 
@@ -56,6 +57,23 @@ public abstract class GameTest : IDisposable
         Host.Wait(7);
         Host.Wait(7);
         Host.Wait(7);
+    }
+
+    /// <summary>A save file as the game writes it, through its own save/load.</summary>
+    protected static void WriteSave(SaveData data)
+    {
+        var io = new SaveLoad();
+        io.Save(data, null);
+        io.RunUpdate();
+    }
+
+    protected static SaveData ReadSave()
+    {
+        SaveData data = null;
+        var io = new SaveLoad();
+        io.Load(loaded => data = loaded);
+        io.RunUpdate();
+        return data;
     }
 
     protected static void Tap(string name)

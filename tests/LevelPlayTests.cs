@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
-using System.Text.Json;
 using UnityEngine;
 using Xunit;
 
@@ -52,12 +50,6 @@ public class LevelPlayTests : GameTest
         }
         Host.Release(key);
         Host.RunFrame();
-    }
-
-    private SaveData SaveFile()
-    {
-        string text = File.ReadAllText(Path.Combine(DataDir, "savedata.json"));
-        return JsonSerializer.Deserialize<SaveData>(text, new JsonSerializerOptions { IncludeFields = true });
     }
 
     private static List<int> Level2(Dictionary<string, List<int>> dic)
@@ -188,7 +180,7 @@ public class LevelPlayTests : GameTest
 
         WalkTo(At("Checkpoint10"));
         Host.RunFrame();
-        PerLevelSaveData saved = SaveFile().perLevelSaveDataDictionary["Level2"];
+        PerLevelSaveData saved = ReadSave().perLevelSaveDataDictionary["Level2"];
         Assert.Equal(new[] { 101 }, saved.collectiblesCollected);
         Assert.Equal(new[] { 102 }, saved.litTorches);
         Assert.Equal(new[] { 1 }, saved.activeJumpBubbles);
@@ -250,7 +242,7 @@ public class LevelPlayTests : GameTest
         Assert.Equal(5, GM.LastCheckpoint);
         Assert.Equal(X, GM.currQuickRespawnerData.currentRespawnPos.x, 1);
         Host.RunFrame();
-        SaveData saved = SaveFile();
+        SaveData saved = ReadSave();
         Assert.Equal(5, saved.lastCheckpoint);
         Assert.Equal(new[] { 1 }, saved.perLevelSaveDataDictionary["Level2"].beatenLockedDoorIds);
         Host.Wait(1.1f);
@@ -324,7 +316,7 @@ public class LevelPlayTests : GameTest
         Assert.True(Singleton<PlatformManager>.instance.PlatformSaveLoad.IsBusy());
         Host.Wait(3);
         Assert.Contains("Button Continue", Screen());
-        SaveData saved = SaveFile();
+        SaveData saved = ReadSave();
         Assert.Equal(5, saved.lastCheckpoint);
         Assert.True(saved.playTime > 0f);
         NoErrors();
@@ -391,8 +383,6 @@ public class LevelPlayTests : GameTest
     [InlineData(21, 0f)]
     public void ProgressIsTheCheckpointsPlaceInTheList(int checkpoint, float percent)
     {
-        // No game runs here, so nothing makes the data folder the base class removes.
-        Directory.CreateDirectory(DataDir);
         Assert.Equal(percent, NecroSettings.SETTINGS.GetProgress(checkpoint), 3);
     }
 

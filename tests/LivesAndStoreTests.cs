@@ -1,5 +1,3 @@
-using System.IO;
-using System.Text.Json;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -11,23 +9,10 @@ using Xunit;
 /// </summary>
 public class LivesAndStoreTests : GameTest
 {
-    private static readonly JsonSerializerOptions Json = new JsonSerializerOptions { IncludeFields = true };
-
-    private string SavePath
+    /// <summary>A save file left by an earlier run.</summary>
+    private static void SaveWith(ushort lives, int dvds = 0)
     {
-        get { return Path.Combine(DataDir, "savedata.json"); }
-    }
-
-    /// <summary>A save file as the game writes it, left by an earlier run.</summary>
-    private void SaveWith(ushort lives, int dvds = 0)
-    {
-        var data = new SaveData { currLevel = "Level2", currentLives = lives, collectibleCount = dvds };
-        File.WriteAllText(SavePath, JsonSerializer.Serialize(data, Json));
-    }
-
-    private SaveData Saved()
-    {
-        return JsonSerializer.Deserialize<SaveData>(File.ReadAllText(SavePath), Json);
+        WriteSave(new SaveData { currLevel = "Level2", currentLives = lives, collectibleCount = dvds });
     }
 
     private static GameObject Go(string name)
@@ -53,13 +38,13 @@ public class LivesAndStoreTests : GameTest
             Host.Wait(10f);
             Assert.Contains("Text LivesX: x 4\n", Screen());
             Assert.Contains("Text LivesClock: ", Screen());
-            Assert.Equal(4, Saved().currentLives);
+            Assert.Equal(4, ReadSave().currentLives);
 
             Host.Wait(30f);
             screen = Screen();
             Assert.Contains("Text LivesX: x 5\n", screen);
             Assert.DoesNotContain("LivesClock", screen);
-            Assert.Equal(5, Saved().currentLives);
+            Assert.Equal(5, ReadSave().currentLives);
             NoErrors();
         }
         finally
@@ -71,7 +56,7 @@ public class LivesAndStoreTests : GameTest
     [Fact]
     public void MenuInfiniteLivesShowDashesWithoutClockOrStore()
     {
-        File.WriteAllText(SavePath, JsonSerializer.Serialize(new SaveData { currLevel = "Level2", currentLives = 2, infiniteLives = true }, Json));
+        WriteSave(new SaveData { currLevel = "Level2", currentLives = 2, infiniteLives = true });
         StartToMenu();
         string screen = Screen();
         Assert.Contains("Text LivesX: x --\n", screen);
@@ -100,12 +85,12 @@ public class LivesAndStoreTests : GameTest
         Host.Wait(1f);
         Assert.Equal(1f, Go("StoreScreenLivesIndicator").transform.localScale.x);
         Assert.Contains("Text LivesX: x 5\n", Screen());
-        Assert.Equal(5, Saved().currentLives);
+        Assert.Equal(5, ReadSave().currentLives);
 
         Tap("BuyLives");
         Host.Wait(0.5f);
         Assert.Contains("Text LivesX: x 10\n", Screen());
-        Assert.Equal(10, Saved().currentLives);
+        Assert.Equal(10, ReadSave().currentLives);
         NoErrors();
     }
 
@@ -132,7 +117,7 @@ public class LivesAndStoreTests : GameTest
         Assert.DoesNotContain("RestoreSuccess", Screen());
 
         Assert.Contains("Text LivesX: x 2\n", Screen());
-        SaveData saved = Saved();
+        SaveData saved = ReadSave();
         Assert.Equal(2, saved.currentLives);
         Assert.False(saved.hideAdds || saved.infiniteLives || saved.temporaryInfiniteLives);
     }
@@ -151,8 +136,8 @@ public class LivesAndStoreTests : GameTest
         Assert.DoesNotContain("StoreScreenPurchaseLoaderText", screen);
         Assert.DoesNotContain("StoreScreenStoreFail", screen);
         Assert.Contains("Text LivesX: x 12\n", screen);
-        Assert.True(Saved().hideAdds);
-        Assert.Equal(12, Saved().currentLives);
+        Assert.True(ReadSave().hideAdds);
+        Assert.Equal(12, ReadSave().currentLives);
 
         Tap("BuyInfiniteLives");
         Host.Wait(0.5f);
@@ -160,7 +145,7 @@ public class LivesAndStoreTests : GameTest
         Assert.Contains("Text LivesX: x --\n", screen);
         Assert.Contains("Button BuyLives (not interactable)", screen);
         Assert.False(Host.Tap("Store"));
-        Assert.True(Saved().infiniteLives);
+        Assert.True(ReadSave().infiniteLives);
         NoErrors();
     }
 
@@ -181,7 +166,7 @@ public class LivesAndStoreTests : GameTest
         Host.Wait(0.5f);
         Assert.Contains("Text HudLives: 10\n", Screen());
         Assert.Equal(10, Singleton<GameManager>.instance.CurrentLives);
-        Assert.Equal(10, Saved().currentLives);
+        Assert.Equal(10, ReadSave().currentLives);
 
         Tap("StorePopupClose");
         Assert.DoesNotContain("StorePopup", Screen());
@@ -200,7 +185,7 @@ public class LivesAndStoreTests : GameTest
         Host.Wait(0.5f);
         Transform hudLives = Go("GameCanvas").transform.Find("Hud/LivesCounter/HudLives");
         Assert.Equal("--", hudLives.GetComponent<UnityEngine.UI.Text>().text);
-        Assert.True(Saved().infiniteLives);
+        Assert.True(ReadSave().infiniteLives);
         Tap("StorePopupClose");
         Assert.DoesNotContain("HudLives", Screen());
 
@@ -285,6 +270,6 @@ public class LivesAndStoreTests : GameTest
         Tap("BuyLives");
         Host.Wait(0.5f);
         Assert.Contains("Text LivesX: x 3\n", Screen());
-        Assert.Equal(3, Saved().currentLives);
+        Assert.Equal(3, ReadSave().currentLives);
     }
 }

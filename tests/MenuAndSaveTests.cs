@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using Cat.SaveLoadSystem;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -388,22 +387,6 @@ public class MenuAndSaveTests : GameTest
     {
         Host.Start("MainMenu");
         Host.Wait(0.5f);
-    }
-
-    private static void WriteSave(SaveData data)
-    {
-        var io = new SaveLoad();
-        io.Save(data, null);
-        io.RunUpdate();
-    }
-
-    private static SaveData ReadSave()
-    {
-        SaveData data = null;
-        var io = new SaveLoad();
-        io.Load(loaded => data = loaded);
-        io.RunUpdate();
-        return data;
     }
 
     private static void WaitLoaded()
