@@ -216,9 +216,11 @@ internal sealed class Entities
         timedDoors.Add(new DoorLockPair { door = door, doorSwitch = doorSwitch });
     }
 
+    /// <summary>A door on the Solid layer: closed, it stops the player.</summary>
     private static DoorBehaviour Door<T>(string name, Transform layout, int doorId, float x) where T : DoorBehaviour
     {
         var go = Make.Box(name, layout, x);
+        go.layer = LayerMask.NameToLayer("Solid");
         go.AddComponent<SpriteRenderer>();
         T door = go.AddComponent<T>();
         door.doorId = doorId;

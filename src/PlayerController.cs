@@ -36,6 +36,7 @@ public class PlayerController : MonoBehaviour
     private bool _inputLocked;
     private bool _isDead;
     private bool _ignoreNextGroundPoundAudio;
+    private readonly Collider2D[] _solidHits = new Collider2D[1];
 
     private void Awake()
     {
@@ -82,7 +83,10 @@ public class PlayerController : MonoBehaviour
         _velocity.x = normalizedHorizontalSpeed * runSpeed;
         Vector3 position = _transform.position;
         position.x += _velocity.x * Time.deltaTime;
-        _transform.position = position;
+        if (!IsBlocked(position))
+        {
+            _transform.position = position;
+        }
 
         _animState.Walk = Mathf.Abs(normalizedHorizontalSpeed);
         if (_animator != null)
@@ -90,6 +94,18 @@ public class PlayerController : MonoBehaviour
             _animState.UpdateAnimator(_animator, _lastAnimState);
         }
         _lastAnimState = _animState;
+    }
+
+    /// <summary>
+    /// A step is not taken when it would put the player's box into an enabled solid collider, such
+    /// as a closed door.
+    /// </summary>
+    private bool IsBlocked(Vector3 position)
+    {
+        Bounds box = BoxCollider.bounds;
+        Vector2 center = box.center + (position - _transform.position);
+        Vector2 extents = box.extents;
+        return Physics2D.OverlapAreaNonAlloc(center - extents, center + extents, _solidHits, LayerMask.GetMask("Solid", "MovingPlatform")) > 0;
     }
 
     /// <summary>

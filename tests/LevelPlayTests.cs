@@ -229,6 +229,27 @@ public class LevelPlayTests : GameTest
     }
 
     [Fact]
+    public void AClosedDoorHoldsThePlayerAndTheOpenDoorLetsItBy()
+    {
+        NewGameToPlay();
+        float door = At("SequentialDoor");
+        WalkTo(At("SequentialDoorSwitch1"));
+        WalkTo(door + 1f);
+        Assert.True(X < door - 0.5f);
+
+        WalkTo(At("SequentialDoorSwitch2"));
+        WalkTo(door + 1f);
+        Assert.True(X > door);
+
+        // The respawn shuts the door again, as its opening was not committed.
+        Player.Die();
+        Host.Wait(1.1f);
+        WalkTo(door + 1f);
+        Assert.True(X < door - 0.5f);
+        NoErrors();
+    }
+
+    [Fact]
     public void CheckpointCommitsSetsRespawnAndSaves()
     {
         NewGameToPlay();
