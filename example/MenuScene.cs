@@ -47,10 +47,12 @@ internal static class MenuScene
 
         var lives = Make.Ui("Lives", root);
         // What the scene shows until the game sets them (it does not while there is no save): the
-        // initial lives of the settings.
+        // initial lives of the settings, and no clock.
         Text livesX = Make.Label("LivesX", lives.transform, "x 5");
         Text livesCount = Make.Label("LivesCount", lives.transform, "5");
-        var clock = Make.Label("LivesClock", lives.transform, "").gameObject.AddComponent<LivesSystemClock>();
+        Text clockText = Make.Label("LivesClock", lives.transform, "");
+        clockText.enabled = false;
+        var clock = clockText.gameObject.AddComponent<LivesSystemClock>();
 
         var side = Make.Ui("SideButtons", root);
         var signed = Make.Ui("SignedButtons", root);

@@ -220,7 +220,8 @@ public class GameManager : Singleton<GameManager>
     /// <summary>
     /// Respawns at the quick-respawn point once the death letterbox has shown; (0,0) means no
     /// point is set yet, so spawner 1 is used. With no life left the game pauses on the no-life
-    /// popup.
+    /// popup, which calls the rate popup after it once enough deaths have passed in a game not
+    /// rated yet.
     /// </summary>
     private IEnumerator RespawnPlayer()
     {
@@ -244,7 +245,7 @@ public class GameManager : Singleton<GameManager>
         if (!HasInfiniteLife() && CurrentLives == 0)
         {
             PauseGame(false, false, 0f);
-            popupScreenController.ShowNoLifePopup();
+            popupScreenController.ShowNoLifePopup(!Singleton<ApplicationManager>.instance.ratedGame && deathCounter >= NecroSettings.SETTINGS.LivesCountToCallRatePopup);
         }
     }
 }

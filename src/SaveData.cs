@@ -2,13 +2,14 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Everything the save file holds. A null currLevel means there is no game to continue.
+/// Everything the save file holds. A null currLevel means there is no game to continue. A new
+/// SaveData holds the initial lives of the settings, those a new game starts with.
 /// </summary>
 [Serializable]
 public class SaveData
 {
     public string currLevel;
-    public ushort currentLives;
+    public ushort currentLives = NecroSettings.SETTINGS.InitialLives;
     public int collectibleCount;
     public int lastCheckpoint;
     public int powerUpLevel;

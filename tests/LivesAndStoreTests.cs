@@ -204,24 +204,36 @@ public class LivesAndStoreTests : GameTest
         NoErrors();
     }
 
+    /// <summary>Dies with the last life, then opens the store from the no-life popup and closes it.</summary>
+    private static void RunOutOfLivesAndCloseTheStore()
+    {
+        Singleton<GameManager>.instance.CurrentLives = 1;
+        Find<PlayerController>().Die();
+        Host.Wait(1.1f);
+        Tap("NoLifeStore");
+        Tap("StorePopupClose");
+    }
+
     [Fact]
-    public void RatingRecordsTheChoiceAndCloses()
+    public void RatePopupFollowsTheNoLifePopupOnceTheDeathsReachTheSettingUntilRated()
     {
         NewGameToPlay();
-        // Nothing in the running game opens the popup (UIManager.ShowRatePopUp is empty).
-        Singleton<GameManager>.instance.CallRatePopup(true);
-        Assert.Contains("Text RateText: ", Screen());
-        Assert.Equal(0f, Time.timeScale);
+        Singleton<GameManager>.instance.deathCounter = NecroSettings.SETTINGS.LivesCountToCallRatePopup - 2;
+        RunOutOfLivesAndCloseTheStore();
+        Assert.DoesNotContain("RateText", Screen());
 
+        RunOutOfLivesAndCloseTheStore();
+        Assert.Contains("Text RateText: ", Screen());
         Tap("Rate");
         Assert.Equal(1, PlayerPrefs.GetInt("rated", 0));
-        Assert.True(Singleton<ApplicationManager>.instance.ratedGame);
         Assert.DoesNotContain("RateText", Screen());
-        Assert.Equal(1f, Time.timeScale);
         Assert.Contains(Log, l => l.StartsWith("[Log] OpenURL: "));
 
+        RunOutOfLivesAndCloseTheStore();
+        Assert.DoesNotContain("RateText", Screen());
         Restart();
         Assert.True(Singleton<ApplicationManager>.instance.ratedGame);
+        NoErrors();
     }
 
     [Theory]

@@ -40,12 +40,24 @@ public class MenuAndSaveTests : GameTest
         string screen = Screen();
         Assert.DoesNotContain("Button Continue", screen);
         Assert.DoesNotContain("Button Bonus", screen);
+        Assert.Contains("Text LivesX: x 5\n", screen);
+        Assert.DoesNotContain("LivesClock", screen);
+
+        // The store adds to the lives a new game starts with: the video keeps the cap of 5.
+        Tap("Store");
+        Tap("WatchVideo");
+        Host.Wait(0.5f);
+        Assert.Contains("Text LivesX: x 5\n", Screen());
+        Tap("BuyLives");
+        Host.Wait(0.5f);
+        Assert.Contains("Text LivesX: x 10\n", Screen());
+        Tap("StoreScreenClose");
         Tap("NewGame");
         Assert.DoesNotContain("ConfirmationText", Screen());
         Assert.True(Singleton<LevelManager>.instance.isLoadingLevel);
         WaitLoaded();
         Assert.Equal("Level2", Singleton<LevelManager>.instance.currLevelName);
-        Assert.Equal(NecroSettings.SETTINGS.InitialLives, Singleton<GameManager>.instance.CurrentLives);
+        Assert.Equal(10, Singleton<GameManager>.instance.CurrentLives);
         NoErrors();
     }
 
