@@ -2,7 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The application prefab: one object holding the managers that live through every scene.
+/// The application prefab: one object holding the managers that live through every scene, the
+/// touch buttons and the loading camera.
 /// </summary>
 internal static class AppPrefab
 {
@@ -37,6 +38,12 @@ internal static class AppPrefab
         Make.Img("TouchRight", touchButtons.transform, Color.white);
         touchButtons.SetActive(false);
         Make.Set(applicationManager, "touchButtons", touchButtons);
+
+        // The camera shown while a level loads. It stays subscribed to the level events for the
+        // program's life, so it lives here, with the objects that outlive scene loads.
+        var loadingCamera = Make.Go("LoadingCamera", go.transform);
+        loadingCamera.AddComponent<Camera>();
+        loadingCamera.AddComponent<LoadingCamera>();
 
         var levels = new List<LevelDic>();
         for (int level = 2; level <= 7; level++)

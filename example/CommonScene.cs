@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Cat.CatCulling;
 using Com.PridadexGames.Runtime.Unity;
 using UnityEngine;
 using UnityEngine.Events;
@@ -7,8 +6,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Common, loaded beside every level: the game manager, the interactions manager, the in-game
-/// canvas with UIManager and the popups, the player, the main camera, the loading camera and the
-/// culling group manager.
+/// canvas with UIManager and the popups, the player and the main camera.
 /// </summary>
 internal static class CommonScene
 {
@@ -17,7 +15,6 @@ internal static class CommonScene
         var cameraGo = Make.Go("Main Camera");
         cameraGo.tag = "MainCamera";
         var camera = cameraGo.AddComponent<Camera>();
-        camera.orthographic = true;
         camera.orthographicSize = 5f;
         var cameraController = cameraGo.AddComponent<CameraController>();
         cameraGo.AddComponent<ScreenshotController>();
@@ -35,13 +32,6 @@ internal static class CommonScene
         managers.AddComponent<InteractionsManager>();
 
         UIManager ui = Canvas(camera, playerController, out PopupScreenController popups);
-
-        var loadingCamera = Make.Go("LoadingCamera");
-        loadingCamera.AddComponent<Camera>();
-        loadingCamera.AddComponent<LoadingCamera>();
-
-        var culling = Make.Go("CullingGroupManager").AddComponent<CullingGroupManager>();
-        culling.CatCullingGroups = new List<CatCullingGroup>();
 
         Make.Set(gameManager, "uiManager", ui);
         Make.Set(gameManager, "playerController", playerController);

@@ -96,7 +96,6 @@ internal static class MenuScene
         menu.confirmationDialog = dialog;
         menu.confirmationStandalone = confirmationStandalone;
         menu.confirmationMobile = confirmationMobile;
-        menu.confirmationDialogCancelButton = no;
         menu.blackCourtain = curtain;
         menu.arrow = arrow.transform;
         Make.Set(menu, "mainIntroClip", Make.Clip("main_intro"));
@@ -105,14 +104,12 @@ internal static class MenuScene
         Make.Set(menu, "menuAcceptClip", acceptClip);
         Make.Set(menu, "unlockItem", unlockItem);
         Make.Set(menu, "unlockItemStandalone", unlockStandalone);
-        Make.Set(menu, "resetUnlockItem", Make.Inactive(Make.Btn("ResetUnlock", root, "Reset unlock", menu.ResetUnlock).gameObject));
         Make.Set(menu, "sideButtons", side);
         Make.Set(menu, "signedBottonButtons", signed);
         Make.Set(menu, "notSignedBottonButtons", notSigned);
         Make.Set(menu, "optionScreen", options);
         Make.Set(menu, "confirmationCursorList", new[] { yesCursor, noCursor });
         Make.Set(menu, "livesCounterText", new[] { livesX, livesCount });
-        Make.Set(menu, "livesStoreScreen", store.gameObject);
         Make.Set(menu, "livesClock", clock);
     }
 

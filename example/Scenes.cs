@@ -89,14 +89,13 @@ internal static class Make
         return go;
     }
 
-    /// <summary>An object placed in the level at x, with a trigger box of the given width.</summary>
+    /// <summary>An object placed in the level at x, with a box of the given width.</summary>
     internal static GameObject Box(string name, Transform parent, float x, float y = 0f, float width = 1f, float height = 1f)
     {
         var go = Go(name, parent);
         go.transform.position = new Vector3(x, y, 0f);
         var box = go.AddComponent<BoxCollider2D>();
         box.size = new Vector2(width, height);
-        box.isTrigger = true;
         return go;
     }
 

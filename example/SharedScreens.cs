@@ -194,7 +194,6 @@ internal static class SharedScreens
         }
 
         var unlockScreen = Screen("UnlockFullGame", "Unlock the full game", onClose);
-        Text price = Make.Label("UnlockPrice", unlockScreen.transform, "");
         Make.Btn("UnlockBuy", unlockScreen.transform, "Buy", unlock.BuyFullGame);
         var restoreButton = Make.Btn("UnlockRestore", unlockScreen.transform, "Restore", unlock.RestorePurchases).gameObject;
 
@@ -208,7 +207,6 @@ internal static class SharedScreens
         var loading = Make.Inactive(Make.Ui("UnlockLoading", root.transform));
         Make.Label("UnlockLoadingText", loading.transform, "Waiting for the store...");
         Make.Set(unlock, "loadingIndicator", loading);
-        Make.Set(unlock, "unlockPriceButtonText", price);
         Make.Set(unlock, "showBlackCourtainAction", showBlackCourtain);
         return unlock;
     }

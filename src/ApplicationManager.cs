@@ -1,12 +1,11 @@
 using System;
-using Cat.SingletonPattern;
 using UnityEngine;
 
 /// <summary>
 /// Lives for the whole run: holds the loaded save, the menu input, the ways into a game and the
 /// lives recovery clock.
 /// </summary>
-public class ApplicationManager : PersistentSingleton<ApplicationManager>
+public class ApplicationManager : Singleton<ApplicationManager>
 {
     private const string NewGameLevel = "Level2";
     private const string TerrysDreamLevel = "Level7";

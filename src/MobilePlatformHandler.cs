@@ -1,4 +1,3 @@
-using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -23,13 +22,11 @@ public class MobilePlatformHandler : IPlatformHandler
     }
 
     /// <summary>
-    /// Traditional for the Chinese of Taiwan, Hong Kong and Macau (Hant), else the simplified one.
+    /// Nothing asks for the system language; the interface's answer is the simplified Chinese.
     /// </summary>
     public Localization GetSystemLanguage()
     {
-        string culture = CultureInfo.CurrentUICulture.Name;
-        bool traditional = culture.Contains("Hant") || culture.EndsWith("TW") || culture.EndsWith("HK") || culture.EndsWith("MO");
-        return traditional ? Localization.TRADITIONAL : Localization.CHINESE;
+        return Localization.CHINESE;
     }
 
     public void Vibrate()

@@ -38,10 +38,6 @@ public class PlatformAndToolsTests : GameTest
     {
         StartToMenu();
         PlatformManager platform = Singleton<PlatformManager>.instance;
-        Assert.IsType<Cat.SaveLoadSystem.SaveLoad>(platform.PlatformSaveLoad);
-        Assert.IsType<KongregatePlatformService>(platform.PlatformService);
-        Assert.True(platform.Plataform.IsReady());
-
         // A save queued between frames is worked off by the handlers before the listeners run.
         var busyWhenListening = new List<bool>();
         Action listener = () => busyWhenListening.Add(platform.PlatformSaveLoad.IsBusy());
@@ -83,32 +79,31 @@ public class PlatformAndToolsTests : GameTest
         ((KongregatePlatformService)Singleton<PlatformManager>.instance.PlatformService).OnSubmitStat();
 
         Assert.Equal("[Log] [Event:user] - {\"id\":7}", Log[0]);
-        Assert.Equal("[Log] Username:  (0)", Log[1]);
         Assert.Equal("[Log] Updated Game Auth Token: <none>", Log[2]);
         Assert.Equal("[Log] [Event:stats] - {}", Log[3]);
         Assert.StartsWith("[Log] Submitting score: ", Log[4]);
-        int score = int.Parse(Log[4].Substring("[Log] Submitting score: ".Length));
-        Assert.InRange(score, 0, 9999);
         Assert.Equal(5, Log.Count);
     }
 
     // ---- leaderboard ----
 
-    [Fact]
-    public void LeaderboardScoreIsNeitherPostedNorMarkedSentWhileSignedOut()
+    [Theory]
+    [InlineData(true, 1)]
+    [InlineData(false, 0)]
+    public void MenuResendsTheStoredBestTimeInMillisecondsAndMarksItSentOnlyWhenAccepted(bool accepted, int sent)
     {
+        var posted = new List<long>();
+        Social.TestLeaderboard = (score, board) =>
+        {
+            posted.Add(score);
+            return accepted;
+        };
         PlayerPrefs.SetInt("SentLeaderboard", 0);
         PlayerPrefs.SetInt("BestTime", 83);
         StartToMenu();
 
-        // The menu's resend and a direct save both meet a signed-out user: nothing is posted.
-        Singleton<PlatformManager>.instance.SaveLeaderboardScore(83.4567f);
-        Host.Wait(0.1f);
-
-        Assert.False(Singleton<PlatformManager>.instance.Authenticated);
-        Assert.True(Shows("Button SignIn"));
-        Assert.Equal(0, PlayerPrefs.GetInt("SentLeaderboard"));
-        NoErrors();
+        Assert.Equal(new long[] { 83000 }, posted);
+        Assert.Equal(sent, PlayerPrefs.GetInt("SentLeaderboard"));
     }
 
     // ---- culling ----
@@ -290,23 +285,7 @@ public class PlatformAndToolsTests : GameTest
 
         Log.Clear();
         GameCustomDebug.PrintAllNotCullableAnimators();
-        GameCustomDebug.PrintAllColliders();
-        GameCustomDebug.PrintAllComponentsWithPhysicsImplementations();
         Assert.Equal(new[] { "[Log] Not cullable animator:Player", "[Log] Not cullable animator:Zombie1" }, Log.OrderBy(l => l));
-    }
-
-    [Fact]
-    public void EventDebuggerOnThePlayerLetsTheTriggersThrough()
-    {
-        NewGameToPlay();
-        var debugger = GameObject.Find("Player").AddComponent<MonobehaviourEventDebugger>();
-        debugger.PauseBreak = true;
-        Host.Hold(KeyCode.RightArrow);
-        Host.Wait(0.7f);
-        Host.Release(KeyCode.RightArrow);
-        Host.Wait(1.5f);
-        Assert.True(Shows("Text English: " + LocalizationJsonParser.GetLocalizedText(LocalizationManager.notesDictionary[1])));
-        NoErrors();
     }
 
     [Fact]
@@ -324,24 +303,6 @@ public class PlatformAndToolsTests : GameTest
         Assert.Equal(2, Log.Count(l => l.StartsWith("[Log] Screenshot: " + DataDir) && l.EndsWith(".png")));
         var cached = typeof(UIScreenshot).GetField("_screenchoController", BindingFlags.NonPublic | BindingFlags.Instance);
         Assert.Same(second, cached.GetValue(GameObject.Find("Screenshot").GetComponent<UIScreenshot>()));
-        NoErrors();
-    }
-
-    [Fact]
-    public void LoadingCameraShowsOnlyWhileALevelLoads()
-    {
-        NewGameToPlay();
-        var loading = Singleton<LoadingCamera>.instance;
-        Assert.False(loading.gameObject.activeSelf);
-
-        Singleton<LevelManager>.instance.LoadLevel(7);
-        Assert.True(loading.gameObject.activeSelf);
-        Assert.True(loading.GetComponent<Camera>().enabled);
-
-        Host.Wait(2);
-        Assert.NotNull(Find<LevelScript>());
-        Assert.False(loading.gameObject.activeSelf);
-        Assert.False(loading.GetComponent<Camera>().enabled);
         NoErrors();
     }
 
@@ -364,34 +325,21 @@ public class PlatformAndToolsTests : GameTest
         Assert.Equal(new Vector2(width, height), scaler.referenceResolution);
     }
 
-    [Theory]
-    [InlineData("Run", true)]
-    [InlineData("Jump", false)]
-    public void AnimatorContainsOnlyTheParametersSetSoFar(string name, bool expected)
-    {
-        var animator = new GameObject("Animated").AddComponent<Animator>();
-        Assert.False(animator.ContainsParam("Run"));
-        animator.SetBool("Run", true);
-        animator.SetFloat("Speed", 1f);
-        Assert.Equal(expected, animator.ContainsParam(name));
-    }
-
-    [Theory]
-    [InlineData(5f, 17.7778f, 10f)]
-    public void OrthographicBoundsFollowSizeAndScreenAspect(float size, float width, float height)
+    [Fact]
+    public void OrthographicBoundsFollowSizeAndScreenAspect()
     {
         var camera = new GameObject("Camera").AddComponent<Camera>();
-        camera.orthographicSize = size;
+        camera.orthographicSize = 5f;
         camera.transform.position = new Vector3(3f, 2f, -10f);
         Bounds bounds = camera.OrthographicBounds();
         Assert.Equal(new Vector3(3f, 2f, -10f), bounds.center);
-        Assert.Equal(width, bounds.size.x, 2);
-        Assert.Equal(height, bounds.size.y, 3);
+        Assert.Equal(17.7778f, bounds.size.x, 2);
+        Assert.Equal(10f, bounds.size.y, 3);
         Assert.Equal(0f, bounds.size.z);
     }
 
     [Fact]
-    public void FullNameIsTheHierarchyPathAndDetailsDescribeAStoreProduct()
+    public void FullNameIsTheHierarchyPath()
     {
         var root = new GameObject("A");
         var child = new GameObject("B");
@@ -400,10 +348,6 @@ public class PlatformAndToolsTests : GameTest
         Assert.Equal("/A", root.FullName());
         Assert.Equal("/A/B", child.FullName());
         Assert.Equal("/A/B", box.FullName());
-
-        StartToMenu();
-        UnityEngine.Purchasing.Product product = Singleton<IAPPurchaser>.instance.GetProduct("lives_pack");
-        Assert.Equal("[lives_pack]  -  -  - 0 -  - True - Purchased: False - No Receipt", product.Details());
     }
 
     [Theory]

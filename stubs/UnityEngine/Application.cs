@@ -66,12 +66,10 @@ namespace UnityEngine
             Host.Log("[Warning] " + (message ?? "Null"));
         }
 
-
         public static void LogError(object message)
         {
             Host.Log("[Error] " + (message ?? "Null"));
         }
-
 
         internal static void LogException(Exception exception)
         {

@@ -42,7 +42,6 @@ namespace UnityEngine
         {
             return gameObject.GetComponentsInChildren<T>(includeInactive);
         }
-
     }
 
     public class Behaviour : Component

@@ -64,7 +64,6 @@ namespace UnityEngine
             }
         }
 
-
         public void SetActive(bool value)
         {
             if (active == value)
@@ -191,7 +190,6 @@ namespace UnityEngine
             }
         }
 
-
         /// <summary>The first active object of that name ("a/b" paths go down from an active root).</summary>
         public static GameObject Find(string name)
         {
@@ -215,6 +213,5 @@ namespace UnityEngine
         {
             return Engine.objects.Where(go => go.tag == tag && go.activeInHierarchy).ToArray();
         }
-
     }
 }

@@ -28,7 +28,6 @@ namespace UnityEngine
             Coroutines.Stop(this, routine);
         }
 
-
         public void StopAllCoroutines()
         {
             Coroutines.StopAll(this);

@@ -10,7 +10,6 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour
     {
-        public bool isTrigger { set { } }
         public Vector2 offset { get; }
 
         public virtual Bounds bounds
@@ -41,7 +40,6 @@ namespace UnityEngine
         };
 
         private int mask;
-
 
         public static implicit operator int(LayerMask mask)
         {

@@ -96,7 +96,6 @@ namespace UnityEngine
             }
         }
 
-
         public static void Save()
         {
             File.WriteAllText(FilePath, JsonSerializer.Serialize(Data, new JsonSerializerOptions { WriteIndented = true }));

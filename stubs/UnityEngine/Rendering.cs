@@ -40,7 +40,6 @@ namespace UnityEngine
     /// <summary>Orthographic; the view is centred on the camera, orthographicSize high, aspect wide.</summary>
     public class Camera : Behaviour
     {
-        public bool orthographic { set { } }
         public float orthographicSize { get; set; } = 5f;
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 
@@ -92,7 +91,6 @@ namespace UnityEngine
         [NonSerialized] internal bool seen;
 
         public bool enabled { get; set; } = true;
-
 
         public virtual Bounds bounds
         {

@@ -120,7 +120,6 @@ namespace UnityEngine.SceneManagement
             return new Scene(scenes.FirstOrDefault(s => s.name == last));
         }
 
-
         public static void LoadScene(string sceneName, LoadSceneMode mode)
         {
             if (Known(sceneName))
@@ -128,7 +127,6 @@ namespace UnityEngine.SceneManagement
                 Load(sceneName, mode);
             }
         }
-
 
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {

@@ -48,7 +48,6 @@ namespace UnityEngine
             set { localPosition = parentField == null ? value : parentField.InverseTransformPoint(value); }
         }
 
-
         public Vector3 TransformPoint(Vector3 position)
         {
             return this.position + Vector3.Scale(lossyScale, position);
@@ -129,7 +128,6 @@ namespace UnityEngine
             return t;
         }
 
-
         public IEnumerator GetEnumerator()
         {
             return children.ToArray().GetEnumerator();
@@ -163,7 +161,7 @@ namespace UnityEngine
         public Vector2 anchorMin { set { } }
         public Vector2 anchorMax { set { } }
         internal Vector2 anchoredPosition { get; set; }
-        public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
+        private Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
         internal Vector2 pivot { get; } = new Vector2(0.5f, 0.5f);
 
         public Vector2 offsetMin
@@ -176,7 +174,7 @@ namespace UnityEngine
             }
         }
 
-        public Vector2 offsetMax
+        private Vector2 offsetMax
         {
             get { return anchoredPosition + Vector2.Scale(sizeDelta, Vector2.one - pivot); }
         }

@@ -48,7 +48,6 @@ namespace UnityEngine.UI
 
         public bool interactable { get; set; } = true;
 
-
         /// <summary>The target graphic as an Image; an unset target is the Image on this object, as the editor wires it.</summary>
         public Image image
         {

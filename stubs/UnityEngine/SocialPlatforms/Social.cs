@@ -9,16 +9,28 @@ namespace UnityEngine
     /// </summary>
     public static class Social
     {
+        /// <summary>
+        /// For tests only: a leaderboard service the local user is signed in to. It takes each
+        /// reported score with its board and answers whether it accepts it. None on every engine
+        /// reset.
+        /// </summary>
+        public static Func<long, string, bool> TestLeaderboard;
+
+        static Social()
+        {
+            PlayerLoop.Reset += () => TestLeaderboard = null;
+        }
+
         private sealed class LocalUser : ILocalUser
         {
             public bool authenticated
             {
-                get { return false; }
+                get { return TestLeaderboard != null; }
             }
 
             public void Authenticate(Action<bool> callback)
             {
-                callback(false);
+                callback(authenticated);
             }
         }
 
@@ -31,7 +43,7 @@ namespace UnityEngine
 
         public static void ReportScore(long score, string board, Action<bool> callback)
         {
-            callback(false);
+            callback(TestLeaderboard != null && TestLeaderboard(score, board));
         }
 
         public static void ShowLeaderboardUI()
