@@ -36,7 +36,8 @@ public class PlayerController : MonoBehaviour
     private bool _inputLocked;
     private bool _isDead;
     private bool _ignoreNextGroundPoundAudio;
-    private readonly Collider2D[] _solidHits = new Collider2D[1];
+    private readonly Collider2D[] _solidHits = new Collider2D[4];
+    private readonly Collider2D[] _solidStoodIn = new Collider2D[4];
 
     private void Awake()
     {
@@ -98,14 +99,25 @@ public class PlayerController : MonoBehaviour
 
     /// <summary>
     /// A step is not taken when it would put the player's box into an enabled solid collider, such
-    /// as a closed door.
+    /// as a closed door, that the box is not already in.
     /// </summary>
     private bool IsBlocked(Vector3 position)
     {
         Bounds box = BoxCollider.bounds;
-        Vector2 center = box.center + (position - _transform.position);
+        Vector2 center = box.center;
+        Vector2 step = position - _transform.position;
         Vector2 extents = box.extents;
-        return Physics2D.OverlapAreaNonAlloc(center - extents, center + extents, _solidHits, LayerMask.GetMask("Solid", "MovingPlatform")) > 0;
+        int mask = LayerMask.GetMask("Solid", "MovingPlatform");
+        int stoodIn = Physics2D.OverlapAreaNonAlloc(center - extents, center + extents, _solidStoodIn, mask);
+        int hits = Physics2D.OverlapAreaNonAlloc(center + step - extents, center + step + extents, _solidHits, mask);
+        for (int i = 0; i < hits; i++)
+        {
+            if (Array.IndexOf(_solidStoodIn, _solidHits[i], 0, stoodIn) < 0)
+            {
+                return true;
+            }
+        }
+        return false;
     }
 
     /// <summary>

@@ -250,6 +250,21 @@ public class LevelPlayTests : GameTest
     }
 
     [Fact]
+    public void APlayerTheTimedDoorShutsOnWalksOutOfIt()
+    {
+        NewGameToPlay();
+        WalkTo(At("SequentialDoorSwitch1"));
+        WalkTo(At("SequentialDoorSwitch2"));
+        float door = At("TimedDoor");
+        WalkTo(door);
+        Host.Wait(4);
+        Assert.False(Get<DoorBehaviour>("TimedDoor").IsOpen);
+        WalkTo(door + 2f);
+        Assert.True(X > door + 1.5f);
+        NoErrors();
+    }
+
+    [Fact]
     public void CheckpointCommitsSetsRespawnAndSaves()
     {
         NewGameToPlay();
