@@ -46,7 +46,7 @@ public enum HUDTextMap
 	ERROR_TIMEOUT                               = 306,
 	ERROR_NOT_INITIALIZED                       = 307,
 	ERROR_NOT_REGISTERED                        = 308,
-	ERROR_NOT_SIGNED                            = 308,
+	ERROR_NOT_SIGNED                            = 309,
 	MENU_BACK									= 310,
 	MENU_BONUS									= 320,
 	/// <summary>

@@ -1026,9 +1026,9 @@ public class InteractionsManager : Singleton<InteractionsManager>
             beatenAutoFireballs.Clear();
         }
 
-        if (deadZombies != null)
+        if (activeJumpBubbles != null)
         {
-            deadZombies.Clear();
+            activeJumpBubbles.Clear();
         }
 
         if (activeActiveMovingFireballs != null)

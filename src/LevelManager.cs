@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using Cat.LogSystem;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -51,6 +52,7 @@ public class LevelManager : Singleton<LevelManager>
             if (!SceneManager.GetSceneByName("Scenes/Common").isLoaded)
             {
                 AsyncOperation async = SceneManager.LoadSceneAsync("Common", LoadSceneMode.Additive);
+                isLoadingCommon = true;
 
                 currLevelScene = SceneManager.GetActiveScene();
                 currLevelName = currLevelScene.name;
@@ -62,6 +64,7 @@ public class LevelManager : Singleton<LevelManager>
     IEnumerator WaitAndSetLayout(AsyncOperation async)
     {
         yield return new WaitUntil(() => async.progress == 1);
+        isLoadingCommon = false;
         isCommonLoaded = true;
         GameObject layout = GameObject.Find("Layout");
         foreach (Transform child in layout.transform)
@@ -84,7 +87,7 @@ public class LevelManager : Singleton<LevelManager>
 
         foreach (var key in levelsDictionary.Keys)
         {
-            if (key.Contains(levelNrString))
+            if (key.Where(char.IsDigit).SequenceEqual(levelNrString))
             {
                 LoadLevel(key, fromMenu, newGame, destinationSpawner);
             }

@@ -21,9 +21,9 @@ public class LoadingCamera : Singleton<LoadingCamera> {
   }
 
   /// <summary>
-  /// Stop is not a Unity message, so nothing here calls it and the subscriptions stay in place.
+  /// A destroyed camera leaves the level events, so they never call it again.
   /// </summary>
-  void Stop() {
+  void OnDestroy() {
     LevelManager.OnWillChangeLevel -= WillLoadLevel;
     LevelManager.OnLevelLoaded -= AfterLevelLoaded;
   }

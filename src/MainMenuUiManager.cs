@@ -293,8 +293,8 @@ public class MainMenuUiManager : MonoBehaviour, IPurchaseStore
     }
 
     /// <summary>
-    /// Subscribes each time the menu is enabled; OnDisable undoes it only for singletons that still
-    /// exist.
+    /// Subscribes each time the menu is enabled; OnDisable undoes it, for the other singletons only
+    /// where they still exist.
     /// </summary>
     private void OnEnable()
     {
@@ -325,10 +325,8 @@ public class MainMenuUiManager : MonoBehaviour, IPurchaseStore
         if(!Singleton<ApplicationManager>.IsNull()){
             Singleton<ApplicationManager>.instance.OnLifeRecharged -= OnLifeRecharged;
         }
-        if(!Singleton<IAPPurchaser>.IsNull()){
-            // The handler is static, so it is removed whenever an IAPPurchaser singleton exists.
-            IAPPurchaser.OnAcquireFullGame -= FullGameAcquired;
-        }
+        // The handler is static, so it is removed whether or not an IAPPurchaser singleton exists.
+        IAPPurchaser.OnAcquireFullGame -= FullGameAcquired;
         if(!Singleton<PlatformManager>.IsNull()){
             Singleton<PlatformManager>.instance.MainMenuDisabled();
         }

@@ -407,7 +407,7 @@ public class UIManager : MonoBehaviour
     public void HideBlackCourtain(float delay=0.0f)
     {
         blackCourtain.DOKill(false);
-        blackCourtain.DOColor(Color.clear, 0.3f).SetUpdate(true).SetEase(Ease.Linear).OnComplete(() =>
+        blackCourtain.DOColor(Color.clear, 0.3f).SetUpdate(true).SetEase(Ease.Linear).SetDelay(delay).OnComplete(() =>
         {
             blackCourtain.gameObject.SetActive(false);
         });
@@ -595,7 +595,9 @@ public class UIManager : MonoBehaviour
         playerController.IgnoreNextGroundPoundAudio();
 
         Singleton<ApplicationManager>.instance.EnableTouchButtons();
-        ingamePauseBtn.SetActive(true);
+        if (!isShowingSlides) {
+            ingamePauseBtn.SetActive(true);
+        }
         Singleton<GameManager>.instance.PlayerController.normalizedHorizontalSpeed = 0.0f;
 
         //touch buttons have issues being disabled while a touch is still in a pressed state

@@ -118,6 +118,11 @@ public class MenuAndSaveTests : GameTest
         Assert.Contains("Text HudLives: 3", screen);
         Assert.Contains("Text IntroSlides1Text", screen);
         Assert.DoesNotContain("Button PauseButton", screen);
+        // The in-game UI enabled again during the slides still offers no pause.
+        GameObject ui = Find<UIManager>().gameObject;
+        ui.SetActive(false);
+        ui.SetActive(true);
+        Assert.DoesNotContain("Button PauseButton", Screen());
 
         Host.Hold(KeyCode.Return);
         Host.Wait(0.1f);
@@ -234,7 +239,10 @@ public class MenuAndSaveTests : GameTest
         GameObject loading = Singleton<LoadingCamera>.instance.gameObject;
         Assert.False(loading.activeSelf);
 
+        // Level 7 is picked by its whole number, not by a name that holds a 7.
+        levels.levelsDictionary["Level17"] = default;
         levels.LoadLevel(7);
+        NoErrors();
         Assert.True(loading.activeSelf);
         Assert.True(loading.GetComponent<Camera>().enabled);
         levels.LoadLevel("Level2");
@@ -253,7 +261,11 @@ public class MenuAndSaveTests : GameTest
         Assert.True(SceneManager.GetSceneByName("Level2").isLoaded);
         Assert.False(SceneManager.GetSceneByName("Level7").isLoaded);
 
+        // A destroyed loading camera is no longer called by the level events.
+        UnityEngine.Object.Destroy(loading);
+        Host.RunFrame();
         levels.LoadMainMenu();
+        Assert.False(loading.activeSelf);
         Host.Wait(2f);
         Assert.NotNull(Find<MainMenuUiManager>());
         Assert.Null(Find<GameManager>());

@@ -8,20 +8,19 @@ namespace DebugUtils
         public enum EDebugMode
         {
             /// <summary>
-            /// GoEnable is 0, so masking with it is always 0; values 1, 2 and 3 overlap as bits, so
-            /// 3 equals GoDisable | Trigger2DEnter.
+            /// Each mode is a bit of its own, so any of them can be combined.
             /// </summary>
-            GoEnable        = 0,
-            GoDisable       = 1,
-            Trigger2DEnter  = 2,
-            Trigger2DExit   = 3,
+            GoEnable        = 1,
+            GoDisable       = 2,
+            Trigger2DEnter  = 4,
+            Trigger2DExit   = 8,
 
             EnableDisable   = GoEnable      | GoDisable,
             TriggerEnterAndExit  = Trigger2DEnter | Trigger2DExit,
         }
 
         /// <summary>
-        /// Setting PauseBreak pauses the editor whenever the mode shares bits with Trigger2DExit.
+        /// Setting PauseBreak pauses the editor on each trigger event whose flag the mode holds.
         /// </summary>
         public EDebugMode DebugMode = EDebugMode.Trigger2DExit;
         public bool PauseBreak;
@@ -35,7 +34,7 @@ namespace DebugUtils
 
         void OnTriggerEnter2D(Collider2D col)
         {
-            if ((DebugMode & EDebugMode.Trigger2DExit) == 0)
+            if ((DebugMode & EDebugMode.Trigger2DEnter) == 0)
                 return;
 
             if (PauseBreak)
