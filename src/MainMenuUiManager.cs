@@ -164,8 +164,8 @@ public class MainMenuUiManager : MonoBehaviour, IPurchaseStore
 
         Log.Debug("Finished starting MainMenu. Will wait load info");
 
-        // Sets infoxxx, so the WaitInfo coroutine started next finds it already true and goes on
-        // at once.
+        // Sets loadInfoArrived, so the WaitInfo coroutine started next finds it already true and goes
+        // on at once.
         CheckIfNewGame();
 
         Timing.RunCoroutine(WaitInfo());
@@ -198,7 +198,7 @@ public class MainMenuUiManager : MonoBehaviour, IPurchaseStore
 
         this.SetContinueButtonSate(newGame);
         
-        infoxxx = true;
+        loadInfoArrived = true;
     }
 
     private void UpdateLivesText(ushort lives, bool infiniteLives){
@@ -219,14 +219,14 @@ public class MainMenuUiManager : MonoBehaviour, IPurchaseStore
         
     }
 
-    private bool infoxxx = false;
+    private bool loadInfoArrived = false;
 
     /// <summary>
     /// Polls once a frame until CheckIfNewGame has run, then waits for the Unity splash if it is on
     /// before fading in.
     /// </summary>
     private IEnumerator<float> WaitInfo(){
-        while(!infoxxx){
+        while(!loadInfoArrived){
             yield return 0;
         }
 
@@ -382,7 +382,6 @@ public class MainMenuUiManager : MonoBehaviour, IPurchaseStore
         // Kills running curtain tweens so a fade in progress cannot override the flash colour.
         blackCourtain.DOKill(false);
 
-        Color oldColor = blackCourtain.color;
         blackCourtain.color = color;
         yield return Timing.WaitForSeconds(duration);
         if(onComplete != null){
