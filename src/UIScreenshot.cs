@@ -2,19 +2,19 @@ using UnityEngine;
 
 public class UIScreenshot : MonoBehaviour {
 
-	ScreenshotController _screenchoController;
+	ScreenshotController _screenshotController;
 
 
 	public void TakeScreenshot () {
 
 		// The lookup runs only on the first click, and again whenever the cached controller has
 		// been destroyed.
-		if (!_screenchoController) {
-			_screenchoController = FindObjectOfType<ScreenshotController>();
+		if (!_screenshotController) {
+			_screenshotController = FindObjectOfType<ScreenshotController>();
 		}
 
 
-		_screenchoController.TakeScreenshot();
+		_screenshotController.TakeScreenshot();
 
 
 	}

@@ -301,7 +301,7 @@ public class PlatformAndToolsTests : GameTest
         Tap("Screenshot");
 
         Assert.Equal(2, Log.Count(l => l.StartsWith("[Log] Screenshot: " + DataDir) && l.EndsWith(".png")));
-        var cached = typeof(UIScreenshot).GetField("_screenchoController", BindingFlags.NonPublic | BindingFlags.Instance);
+        var cached = typeof(UIScreenshot).GetField("_screenshotController", BindingFlags.NonPublic | BindingFlags.Instance);
         Assert.Same(second, cached.GetValue(GameObject.Find("Screenshot").GetComponent<UIScreenshot>()));
         NoErrors();
     }
