@@ -27,7 +27,7 @@ public class InteractionsManager : Singleton<InteractionsManager>
     public Dictionary<string, List<int>> activeJumpBubbles;
 
     public Dictionary<string, List<int>> beatenAutoFireballs;
-    public Dictionary<string, List<int>> activeActiveMovingFireballs;
+    public Dictionary<string, List<int>> activeMovingFireballs;
 
     public Dictionary<string, List<int>> beatenLockedDoorsToCommit;
     public Dictionary<string, List<int>> beatenSeqDoorsIdToCommit;
@@ -830,15 +830,15 @@ public class InteractionsManager : Singleton<InteractionsManager>
                                 int id = fireballTileId.GetComponent<FireballTileId>().id;
                                 for (int i = 0; i < currLvlSaveData.activeFireballTilesData.Length; i++)
                                 {
-                                    MovingFireballSaveData saveData2 = currLvlSaveData.activeFireballTilesData[i];
-                                    if (saveData2.id == id)
+                                    MovingFireballSaveData fireballSaveData = currLvlSaveData.activeFireballTilesData[i];
+                                    if (fireballSaveData.id == id)
                                     {
 
                                         SineBehaviour fireballSineBehavior = null;
                                         if (fireballSineBehavior = fireballTileId.GetComponent<SineBehaviour>())
                                         {
                                             fireballSineBehavior.enabled = true;
-                                            fireballSineBehavior.SetTime(saveData2.time);
+                                            fireballSineBehavior.SetTime(fireballSaveData.time);
                                         }
                                     }
                                 }
@@ -1031,9 +1031,9 @@ public class InteractionsManager : Singleton<InteractionsManager>
             activeJumpBubbles.Clear();
         }
 
-        if (activeActiveMovingFireballs != null)
+        if (activeMovingFireballs != null)
         {
-            activeActiveMovingFireballs.Clear();
+            activeMovingFireballs.Clear();
         }
 
         if (deadZombiesToCommit != null)
@@ -1072,7 +1072,7 @@ public class InteractionsManager : Singleton<InteractionsManager>
             LoadSinglePseudoDic(saveData.Key, saveData.Value.beatenAutoFireballs, ref beatenAutoFireballs);
             LoadSinglePseudoDic(saveData.Key, saveData.Value.beatenZombieIds, ref deadZombies);
             LoadSinglePseudoDic(saveData.Key, saveData.Value.activeJumpBubbles, ref activeJumpBubbles);
-            LoadSinglePseudoDic(saveData.Key, saveData.Value.activeFireballTilesId, ref activeActiveMovingFireballs);
+            LoadSinglePseudoDic(saveData.Key, saveData.Value.activeFireballTilesId, ref activeMovingFireballs);
 
             // Runs once per saved level, and each call matches against the current level's
             // fireball tiles only, by id.
@@ -1599,7 +1599,7 @@ public class InteractionsManager : Singleton<InteractionsManager>
             DoorLockPair doorPair = levelEntities.seqDoorList[i];
 
             // The doors are compared as objects, not by doorId.
-            if (doorPair.door == (IdableObject)door)
+            if (doorPair.door == door)
             {
                 DoorSeqSwitch doorSwitch = doorPair.doorSwitch as DoorSeqSwitch;
                 if (doorSwitch != null)
@@ -1940,7 +1940,7 @@ public class InteractionsManager : Singleton<InteractionsManager>
         deadZombies = null;
         torchesLit = null;
         brokenSolidTiles = null;
-        activeActiveMovingFireballs = null;
+        activeMovingFireballs = null;
         
         System.GC.Collect();
     }
