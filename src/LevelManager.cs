@@ -261,10 +261,10 @@ public class LevelManager : Singleton<LevelManager>
         isLoadingLevel = false;
         SceneManager.UnloadSceneAsync("Common");
         AsyncOperation async = SceneManager.LoadSceneAsync("MainMenu", LoadSceneMode.Single);
-        StartCoroutine(WaitForMenuMenu(async));
+        StartCoroutine(WaitForMainMenu(async));
     }
 
-    public IEnumerator WaitForMenuMenu(AsyncOperation async)
+    public IEnumerator WaitForMainMenu(AsyncOperation async)
     {
         yield return async;
 
