@@ -5,7 +5,7 @@ public static class CameraExtensions
 	{
 		// Width is derived from the screen aspect, so a 1920x1080 screen with size 5 gives bounds
 		// 17.78 by 10.
-		float screenAspect = (float)Screen.width / (float)Screen.height;
+		float screenAspect = (float)Screen.width / Screen.height;
 		float cameraHeight = camera.orthographicSize * 2;
 		Bounds bounds = new Bounds(
 			camera.transform.position,

@@ -116,7 +116,7 @@ public class NecroSettings : ScriptableObject
             return 0;
         }
 
-        return ((float)(index + 1) / (float)checkpoints.Length) * 100;
+        return ((float)(index + 1) / checkpoints.Length) * 100;
     }
 
     public void AddCheckpoint(int id)
